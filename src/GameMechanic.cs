@@ -97,7 +97,7 @@ public class GameMechanic : MonoBehaviour
             //and the items that are visible but not needed at the moment, have to be invisible this time:
             ItemsToHide[6].SetActive(false);
             ItemsToHide[7].SetActive(false);
-            ItemsToHide[9].SetActive(false);
+            //ItemsToHide[9], the top timer, stays shown so the game timer is seen running during play.
         }
     }
 
