@@ -143,7 +143,7 @@ public static class Program
         var follow = Camera.AddComponent<SmoothFollow>();
         follow.distance = 8;
         follow.height = 3;
-        follow.distanceDamping = 5;
+        follow.distanceDamping = 0.08f;
 
         var canvas = Make("Canvas", null, Vector3.zero);
         var timer = Label("Timer", canvas, "");

@@ -70,9 +70,9 @@ public class GameMechanic : MonoBehaviour
 
     void AsteroidLooper()
     {
-        // The repeat rate of 0 means this fires once; AsteroidGenerator calls this again, so each
-        // wait uses the current, shrinking SpawnFrequency.
-        InvokeRepeating("AsteroidGenerator", SpawnFrequency, 0);
+        // This fires once; AsteroidGenerator calls this again, so each wait uses the current,
+        // shrinking SpawnFrequency.
+        Invoke("AsteroidGenerator", SpawnFrequency);
     }
 
     private void LateUpdate()

@@ -33,9 +33,8 @@ public class PassiveMusic : MonoBehaviour
         MusicUnit = GameObject.FindGameObjectsWithTag("AmbientMusic");
         if (MusicUnit.Length > 1)
         {
-            // This assumes the last entry found is the newly loaded copy; that order comes from
-            // FindGameObjectsWithTag, not from this code.
-            Destroy(MusicUnit[MusicUnit.Length - 1]);
+            // Start runs only on the newly loaded copy, so it removes itself and the playing original stays.
+            Destroy(this.gameObject);
         }
     }
 }

@@ -34,9 +34,8 @@ public class SmoothFollow : MonoBehaviour
         Quaternion currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
         Vector3 wantedPosition = transform.position;
         wantedPosition = target.position - (currentRotation * Vector3.forward * distance);
-        // The SmoothDamp time shrinks with deltaTime, so the follow tightens at higher frame
-        // rates.
-        Vector3 dampPosition = Vector3.SmoothDamp(transform.position, wantedPosition, ref velocity, distanceDamping * Time.deltaTime);
+        // distanceDamping is the SmoothDamp time in seconds, the same at any frame rate.
+        Vector3 dampPosition = Vector3.SmoothDamp(transform.position, wantedPosition, ref velocity, distanceDamping);
         transform.position = dampPosition;
         wantedPosition = dampPosition;
         // The height comes from a separate lerp and overrides the damped y.

@@ -130,10 +130,21 @@ namespace UnityEngine
         internal bool Started;
 
         /// <summary>
-        /// Calls the method after time seconds of scaled time, then every repeatRate seconds; a rate of 0 calls it once.
+        /// Calls the method once, after time seconds of scaled time.
+        /// </summary>
+        public void Invoke(string methodName, float time)
+        {
+            StartCoroutine(Repeat(methodName, time, 0));
+        }
+
+        /// <summary>
+        /// Calls the method after time seconds of scaled time, then every repeatRate seconds; as in the engine, a rate
+        /// of 0 is refused.
         /// </summary>
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
+            if (repeatRate <= 0.00001f)
+                throw new System.ArgumentException("Invoke repeat rate has to be larger than 0.00001F");
             StartCoroutine(Repeat(methodName, time, repeatRate));
         }
 
