@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class ShipFunction : MonoBehaviour
 {
-    Quaternion originalPos;
+    Quaternion originalRotation;
     public GameObject Ship, MainCamera, GameMechanic;
     public GameObject[] Thrusters;
     Vector3 ShipOrigin;
@@ -29,7 +29,7 @@ public class ShipFunction : MonoBehaviour
         // InvokeRepeating uses scaled time, so no points are added while paused. It gives 1 point
         // a second, or 2 while boosting.
         InvokeRepeating("ScoringSystem", 1, 1); // we Invoke our scoring system so we have continuous scoring, the function is below with detailed explanation
-        originalPos = Ship.transform.rotation; //We put the ship's orientation in memory, so we can easily return it to normal rotation in later stages in the game flow
+        originalRotation = Ship.transform.rotation; //We put the ship's orientation in memory, so we can easily return it to normal rotation in later stages in the game flow
     }
 
     private void LateUpdate()
@@ -80,7 +80,7 @@ public class ShipFunction : MonoBehaviour
             }
             else
             {
-                Ship.transform.rotation = originalPos; //where we restore the ships rotation to the ship's equilibrium orientation (straight flying etc)
+                Ship.transform.rotation = originalRotation; //where we restore the ships rotation to the ship's equilibrium orientation (straight flying etc)
             }
 
         }        
