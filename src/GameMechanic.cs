@@ -11,7 +11,7 @@ public class GameMechanic : MonoBehaviour
 {
     public GameObject UFOSurprise;
     Transform UFOInWorld;
-    int UFOCount;
+    int UFORoll;
     Vector3 UFOSpawnPoint;
     public GameObject Ship;
     public GameObject AsteroidPrefab;
@@ -120,8 +120,8 @@ public class GameMechanic : MonoBehaviour
             SpawnFrequency = 0.5f;
 
         // Range(0, 7) gives 0..6, so a UFO spawns on about 1 in 7 asteroids.
-        UFOCount = Random.Range(0, 7);// where we craete random seed for UFO generator serving dangling asteroids! 
-        if(UFOCount == 3)
+        UFORoll = Random.Range(0, 7);// where we craete random seed for UFO generator serving dangling asteroids! 
+        if(UFORoll == 3)
         {
             // The UFO spawns 100 units beyond the asteroid and 5 units higher, with x offset by
             // -5..4.
