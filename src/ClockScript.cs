@@ -23,7 +23,6 @@ public class ClockScript : MonoBehaviour
         minutes = (int)(gameTimer / 60) % 60;
         hours = (int)(gameTimer / 3600) % 24;
 
-        string str = string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, seconds);
-        gameTimerText.text = str;
+        gameTimerText.text = string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, seconds);
     }
 }
