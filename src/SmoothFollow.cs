@@ -32,8 +32,7 @@ public class SmoothFollow : MonoBehaviour
         currentHeight = Mathf.Lerp(currentHeight, wantedHeight, heightDamping * Time.deltaTime);
 
         Quaternion currentRotation = Quaternion.Euler(0, currentRotationAngle, 0);
-        Vector3 wantedPosition = transform.position;
-        wantedPosition = target.position - (currentRotation * Vector3.forward * distance);
+        Vector3 wantedPosition = target.position - (currentRotation * Vector3.forward * distance);
         // distanceDamping is the SmoothDamp time in seconds, the same at any frame rate.
         Vector3 dampPosition = Vector3.SmoothDamp(transform.position, wantedPosition, ref velocity, distanceDamping);
         transform.position = dampPosition;
